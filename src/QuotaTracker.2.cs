@@ -1,0 +1,132 @@
+using System;
+
+namespace App.Platform
+{
+	internal sealed partial class QuotaTracker
+	{
+		/// <summary>
+		/// Setters throw InvalidOperationException until the item is initialized, while getters
+		/// call EnsureLoaded instead of checking Initialized.
+		/// </summary>
+		public void set_Locked(bool value) {
+			if (!Initialized) throw new System.InvalidOperationException(MessageCatalog.GetString(5112));
+			if (value) {
+				Flags |= AccessFlags.Locked;
+				return;
+			}
+			// Clearing works by masking with every other bit, so only Locked is dropped and all
+			// other flags, named or not, survive.
+			Flags &= AccessFlags.Bit0 | AccessFlags.Readable | AccessFlags.Bit3 | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.Bit8 | AccessFlags.Bit9 | AccessFlags.Bit10 | AccessFlags.Bit11 | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.Bit15 | AccessFlags.Bit16 | AccessFlags.Executable | AccessFlags.Hidden | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Archived | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
+		}
+		public void set_Readable(bool value) {
+			if (!Initialized) throw new System.InvalidOperationException(MessageCatalog.GetString(5112));
+			if (value) {
+				Flags |= AccessFlags.Readable;
+				return;
+			}
+			// Every bit except Readable is kept, so clearing it leaves Locked, Writable and the
+			// rest untouched.
+			Flags &= AccessFlags.Bit0 | AccessFlags.Locked | AccessFlags.Bit3 | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.Bit8 | AccessFlags.Bit9 | AccessFlags.Bit10 | AccessFlags.Bit11 | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.Bit15 | AccessFlags.Bit16 | AccessFlags.Executable | AccessFlags.Hidden | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Archived | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
+		}
+		public bool get_Readable() {
+			EnsureLoaded();
+			// Read Flags only after EnsureLoaded so the result reflects the loaded state rather
+			// than defaults.
+			return (Flags & AccessFlags.Readable) != 0;
+		}
+		public void set_Writable(bool value) {
+			if (!Initialized) throw new System.InvalidOperationException(MessageCatalog.GetString(5112));
+			if (value) {
+				Flags |= AccessFlags.Writable;
+				return;
+			}
+			// Same mask pattern as the other setters, with Writable left out so it alone is
+			// cleared.
+			Flags &= AccessFlags.Bit0 | AccessFlags.Locked | AccessFlags.Readable | AccessFlags.Bit3 | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.Bit8 | AccessFlags.Bit9 | AccessFlags.Bit10 | AccessFlags.Bit11 | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.Bit15 | AccessFlags.Bit16 | AccessFlags.Executable | AccessFlags.Hidden | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Archived | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
+		}
+		public bool get_Writable() {
+			// The result of EnsureLoaded is not used; the flag is read either way.
+			bool loaded = EnsureLoaded();
+			return (Flags & AccessFlags.Writable) != 0;
+		}
+		public void set_Executable(bool value) {
+			if (!Initialized) throw new System.InvalidOperationException(MessageCatalog.GetString(5112));
+			if (value) {
+				Flags |= AccessFlags.Executable;
+				return;
+			}
+			Flags &= AccessFlags.Bit0 | AccessFlags.Locked | AccessFlags.Readable | AccessFlags.Bit3 | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.Bit8 | AccessFlags.Bit9 | AccessFlags.Bit10 | AccessFlags.Bit11 | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.Bit15 | AccessFlags.Bit16 | AccessFlags.Hidden | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Archived | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
+		}
+		public bool get_Executable() {
+			bool loaded = EnsureLoaded();
+			return (Flags & AccessFlags.Executable) != 0;
+		}
+		public void set_Hidden(bool value) {
+			if (!Initialized) throw new System.InvalidOperationException(MessageCatalog.GetString(5112));
+			if (value) {
+				Flags |= AccessFlags.Hidden;
+				return;
+			}
+			Flags &= AccessFlags.Bit0 | AccessFlags.Locked | AccessFlags.Readable | AccessFlags.Bit3 | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.Bit8 | AccessFlags.Bit9 | AccessFlags.Bit10 | AccessFlags.Bit11 | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.Bit15 | AccessFlags.Bit16 | AccessFlags.Executable | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Archived | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
+		}
+		public bool get_Hidden() {
+			bool loaded = EnsureLoaded();
+			return (Flags & AccessFlags.Hidden) != 0;
+		}
+		public void set_Archived(bool value) {
+			if (!Initialized) throw new System.InvalidOperationException(MessageCatalog.GetString(5112));
+			if (value) {
+				Flags |= AccessFlags.Archived;
+				return;
+			}
+			Flags &= AccessFlags.Bit0 | AccessFlags.Locked | AccessFlags.Readable | AccessFlags.Bit3 | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.Bit8 | AccessFlags.Bit9 | AccessFlags.Bit10 | AccessFlags.Bit11 | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.Bit15 | AccessFlags.Bit16 | AccessFlags.Executable | AccessFlags.Hidden | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
+		}
+		public bool get_Archived() {
+			bool loaded = EnsureLoaded();
+			return (Flags & AccessFlags.Archived) != 0;
+		}
+		/// <summary>
+		/// Returns false without calling the verifier when Name or Path is null or empty, since the
+		/// signature is checked against both.
+		/// </summary>
+		internal bool VerifySignature() {
+			if (StringUtil.IsNullOrEmpty(Name) || StringUtil.IsNullOrEmpty(Path)) return false;
+			return SignatureVerifier.Verify(this, Signature);
+		}
+		public void Dispose() {
+			Dispose(true);
+			// Finalization is suppressed because the managed teardown has already run.
+			GC.SuppressFinalize(this);
+		}
+
+		/// <summary>
+		/// Teardown runs only on an explicit Dispose, and only when State is not OptionFlags.Bit0.
+		/// The order is lock, handles, entries, cache, unload, then buffers.
+		/// </summary>
+		protected void Dispose(bool disposing) {
+			// Any exception from the release steps is swallowed, so Dispose never throws, but a
+			// failing step skips the ones after it.
+			try {
+				if (disposing) {
+					if (State != OptionFlags.Bit0) {
+						ReleaseLock(true);
+						ReleaseHandles();
+						ClearEntries();
+						ClearCache();
+						Unload(true);
+						ReleaseBuffers();
+					}
+				}
+			} catch {
+			}
+		}
+		/// <summary>
+		/// Loads first so the returned key belongs to the loaded item, and returns the stored array
+		/// itself.
+		/// </summary>
+		internal byte[] GetPublicKey() {
+			EnsureLoaded();
+			return PublicKey;
+		}
+	}
+}
