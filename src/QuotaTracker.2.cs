@@ -2,8 +2,49 @@ using System;
 
 namespace App.Platform
 {
-	internal sealed partial class QuotaTracker
+	internal sealed partial class QuotaTracker : IDisposable
 	{
+		private AccessFlags Flags;
+		private bool Initialized;
+		private OptionFlags State;
+		private short PeakValue;
+		private short LimitValue;
+		private short CapacityValue;
+		private short ReservedValue;
+		private short ThresholdValue;
+		internal string Name;
+		internal string Path;
+		private byte[] Signature;
+		private byte[] PublicKey;
+		private QuotaCounters Counters;
+
+		internal QuotaTracker(string name, string path, byte[] signature, byte[] publicKey) {
+			Name = name;
+			Path = path;
+			Signature = signature;
+			PublicKey = publicKey;
+		}
+
+		/// <summary>
+		/// Loads the tracker once: creates its counter store and activates the counters. A tracker
+		/// that has been torn down is never loaded again.
+		/// </summary>
+		internal bool EnsureLoaded() {
+			if (State == OptionFlags.Bit0) return false;
+			if (!Initialized) {
+				Counters = new QuotaCounters();
+				Flags |= AccessFlags.CountersActive;
+				Initialized = true;
+			}
+			return Initialized;
+		}
+		private QuotaCounters GetCounters() {
+			return Counters;
+		}
+		private void CheckState() {
+			ObjectDisposedException.ThrowIf(State == OptionFlags.Bit0, this);
+		}
+
 		/// <summary>
 		/// Setters throw InvalidOperationException until the item is initialized, while getters
 		/// call EnsureLoaded instead of checking Initialized.
@@ -127,6 +168,25 @@ namespace App.Platform
 		internal byte[] GetPublicKey() {
 			EnsureLoaded();
 			return PublicKey;
+		}
+		private void ReleaseLock(bool disposing) {
+			Flags &= ~AccessFlags.Locked;
+		}
+		private void ReleaseHandles() {
+			Flags &= ~AccessFlags.CountersActive;
+		}
+		private void ClearEntries() {
+			Counters = null;
+		}
+		private void ClearCache() {
+			PublicKey = null;
+		}
+		private void Unload(bool permanent) {
+			Initialized = false;
+			if (permanent) State = OptionFlags.Bit0;
+		}
+		private void ReleaseBuffers() {
+			Signature = null;
 		}
 	}
 }

@@ -10,6 +10,12 @@ namespace App.Platform
 
 		public short Peak
 		{
+			get
+			{
+				CheckState();
+
+				return PeakValue;
+			}
 			// Throws until the tracker is initialised. The value is stored even when it means
 			// unlimited, so a later read returns 32767 rather than a cleared value.
 			set
@@ -82,7 +88,7 @@ namespace App.Platform
 				// The remainder is worked out in int and then narrowed to short. When the usage
 				// figure is larger than the bound, the negative result is clamped to 0, so this
 				// never reports below zero.
-				short a = (short)(GetPeak() - Used);
+				short a = (short)(Peak - Used);
 				if (a < 0)
 					a = 0;
 				return a;
