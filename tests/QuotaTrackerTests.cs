@@ -6,12 +6,6 @@ using Xunit;
 
 public class QuotaTrackerTests
 {
-	private static QuotaTracker Loaded() {
-		QuotaTracker tracker = new QuotaTracker("item", "/items/item", null, null);
-		tracker.EnsureLoaded();
-		return tracker;
-	}
-
 	private static bool[] HasBounds(QuotaTracker t) {
 		return new[] { t.HasPeak, t.HasLimit, t.HasCapacity, t.HasReserved, t.HasThreshold };
 	}
@@ -110,7 +104,8 @@ public class QuotaTrackerTests
 
 	[Fact]
 	public void DisposeTearsDownForGood() {
-		QuotaTracker t = Loaded();
+		QuotaTracker t = new QuotaTracker("item", "/items/item", null, new byte[1]);
+		t.EnsureLoaded();
 		t.set_Readable(true);
 		t.Dispose();
 		Assert.Throws<ObjectDisposedException>(() => t.Used);
