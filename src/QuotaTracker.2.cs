@@ -131,7 +131,7 @@ namespace App.Platform
 		/// signature is checked against both.
 		/// </summary>
 		internal bool VerifySignature() {
-			if (StringUtil.IsNullOrEmpty(Name) || StringUtil.IsNullOrEmpty(Path)) return false;
+			if (string.IsNullOrEmpty(Name) || string.IsNullOrEmpty(Path)) return false;
 			return SignatureVerifier.Verify(this, Signature);
 		}
 		public void Dispose() {

@@ -1,9 +1,0 @@
-namespace App.Platform
-{
-	internal static class StringUtil
-	{
-		internal static bool IsNullOrEmpty(string value) {
-			return string.IsNullOrEmpty(value);
-		}
-	}
-}
