@@ -50,7 +50,7 @@ namespace App.Platform
 		/// call EnsureLoaded instead of checking Initialized.
 		/// </summary>
 		public void set_Locked(bool value) {
-			if (!Initialized) throw new System.InvalidOperationException(MessageCatalog.GetString(5112));
+			if (!Initialized) throw new InvalidOperationException(MessageCatalog.GetString(5112));
 			if (value) {
 				Flags |= AccessFlags.Locked;
 				return;
@@ -60,7 +60,7 @@ namespace App.Platform
 			Flags &= AccessFlags.Bit0 | AccessFlags.Readable | AccessFlags.Bit3 | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.Bit8 | AccessFlags.Bit9 | AccessFlags.Bit10 | AccessFlags.Bit11 | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.Bit15 | AccessFlags.Bit16 | AccessFlags.Executable | AccessFlags.Hidden | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Archived | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
 		}
 		public void set_Readable(bool value) {
-			if (!Initialized) throw new System.InvalidOperationException(MessageCatalog.GetString(5112));
+			if (!Initialized) throw new InvalidOperationException(MessageCatalog.GetString(5112));
 			if (value) {
 				Flags |= AccessFlags.Readable;
 				return;
@@ -76,7 +76,7 @@ namespace App.Platform
 			return (Flags & AccessFlags.Readable) != 0;
 		}
 		public void set_Writable(bool value) {
-			if (!Initialized) throw new System.InvalidOperationException(MessageCatalog.GetString(5112));
+			if (!Initialized) throw new InvalidOperationException(MessageCatalog.GetString(5112));
 			if (value) {
 				Flags |= AccessFlags.Writable;
 				return;
@@ -87,11 +87,11 @@ namespace App.Platform
 		}
 		public bool get_Writable() {
 			// The result of EnsureLoaded is not used; the flag is read either way.
-			bool loaded = EnsureLoaded();
+			EnsureLoaded();
 			return (Flags & AccessFlags.Writable) != 0;
 		}
 		public void set_Executable(bool value) {
-			if (!Initialized) throw new System.InvalidOperationException(MessageCatalog.GetString(5112));
+			if (!Initialized) throw new InvalidOperationException(MessageCatalog.GetString(5112));
 			if (value) {
 				Flags |= AccessFlags.Executable;
 				return;
@@ -99,11 +99,11 @@ namespace App.Platform
 			Flags &= AccessFlags.Bit0 | AccessFlags.Locked | AccessFlags.Readable | AccessFlags.Bit3 | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.Bit8 | AccessFlags.Bit9 | AccessFlags.Bit10 | AccessFlags.Bit11 | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.Bit15 | AccessFlags.Bit16 | AccessFlags.Hidden | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Archived | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
 		}
 		public bool get_Executable() {
-			bool loaded = EnsureLoaded();
+			EnsureLoaded();
 			return (Flags & AccessFlags.Executable) != 0;
 		}
 		public void set_Hidden(bool value) {
-			if (!Initialized) throw new System.InvalidOperationException(MessageCatalog.GetString(5112));
+			if (!Initialized) throw new InvalidOperationException(MessageCatalog.GetString(5112));
 			if (value) {
 				Flags |= AccessFlags.Hidden;
 				return;
@@ -111,11 +111,11 @@ namespace App.Platform
 			Flags &= AccessFlags.Bit0 | AccessFlags.Locked | AccessFlags.Readable | AccessFlags.Bit3 | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.Bit8 | AccessFlags.Bit9 | AccessFlags.Bit10 | AccessFlags.Bit11 | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.Bit15 | AccessFlags.Bit16 | AccessFlags.Executable | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Archived | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
 		}
 		public bool get_Hidden() {
-			bool loaded = EnsureLoaded();
+			EnsureLoaded();
 			return (Flags & AccessFlags.Hidden) != 0;
 		}
 		public void set_Archived(bool value) {
-			if (!Initialized) throw new System.InvalidOperationException(MessageCatalog.GetString(5112));
+			if (!Initialized) throw new InvalidOperationException(MessageCatalog.GetString(5112));
 			if (value) {
 				Flags |= AccessFlags.Archived;
 				return;
@@ -123,7 +123,7 @@ namespace App.Platform
 			Flags &= AccessFlags.Bit0 | AccessFlags.Locked | AccessFlags.Readable | AccessFlags.Bit3 | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.Bit8 | AccessFlags.Bit9 | AccessFlags.Bit10 | AccessFlags.Bit11 | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.Bit15 | AccessFlags.Bit16 | AccessFlags.Executable | AccessFlags.Hidden | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
 		}
 		public bool get_Archived() {
-			bool loaded = EnsureLoaded();
+			EnsureLoaded();
 			return (Flags & AccessFlags.Archived) != 0;
 		}
 		/// <summary>

@@ -1,6 +1,4 @@
 using System;
-using System.Resources;
-
 
 namespace App.Platform
 {
