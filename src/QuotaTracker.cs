@@ -21,7 +21,7 @@ namespace App.Platform
 				if (!Initialized)
 					throw new InvalidOperationException(MessageCatalog.GetString(5112));
 				PeakValue = value;
-				if (PeakValue >= 32767) {
+				if (PeakValue >= short.MaxValue) {
 					// short.MaxValue (32767) marks the peak as unlimited. The mask keeps every
 					// listed flag but PeakSet, so PeakSet is cleared and any other flags stay as
 					// they were. Because a short cannot exceed 32767, this >= test behaves the
@@ -120,7 +120,7 @@ namespace App.Platform
 				if (!Initialized)
 					throw new InvalidOperationException(MessageCatalog.GetString(5112));
 				LimitValue = value;
-				if (LimitValue == 32767) {
+				if (LimitValue == short.MaxValue) {
 					// 32767 means no limit. The mask leaves out only LimitSet, so assigning it
 					// clears that flag and keeps the rest.
 					Flags &= AccessFlags.Flag01		| AccessFlags.Overflow
@@ -168,7 +168,7 @@ namespace App.Platform
 				if (!Initialized)
 					throw new InvalidOperationException(MessageCatalog.GetString(5112));
 				CapacityValue = value;
-				if (CapacityValue == 32767) {
+				if (CapacityValue == short.MaxValue) {
 					// 32767 means no capacity bound. Only CapacitySet is left out of the mask, so
 					// only that flag is cleared.
 					Flags &= AccessFlags.Flag01		| AccessFlags.Overflow
@@ -252,7 +252,7 @@ namespace App.Platform
 				if (!Initialized)
 					throw new InvalidOperationException(MessageCatalog.GetString(5112));
 				ReservedValue = value;
-				if (ReservedValue == 32767) {
+				if (ReservedValue == short.MaxValue) {
 					// 32767 clears ReservedSet alone. Every other flag survives the mask.
 					Flags &= AccessFlags.Flag01		| AccessFlags.Overflow
 													| AccessFlags.Flag02		| AccessFlags.Flag03
@@ -334,7 +334,7 @@ namespace App.Platform
 				if (!Initialized)
 					throw new InvalidOperationException(MessageCatalog.GetString(5112));
 				ThresholdValue = value;
-				if (ThresholdValue == 32767) {
+				if (ThresholdValue == short.MaxValue) {
 					// 32767 clears ThresholdSet alone. Every other flag survives the mask.
 					Flags &= AccessFlags.Flag01		| AccessFlags.Overflow
 													| AccessFlags.Flag02		| AccessFlags.Flag03
