@@ -57,7 +57,7 @@ namespace App.Platform
 			}
 			// Clearing works by masking with every other bit, so only Locked is dropped and all
 			// other flags, named or not, survive.
-			Flags &= AccessFlags.Bit0 | AccessFlags.Readable | AccessFlags.Bit3 | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.Bit8 | AccessFlags.Bit9 | AccessFlags.Bit10 | AccessFlags.Bit11 | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.Bit15 | AccessFlags.Bit16 | AccessFlags.Executable | AccessFlags.Hidden | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Archived | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
+			Flags &= AccessFlags.CountersActive | AccessFlags.Readable | AccessFlags.Overflow | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.LimitSet | AccessFlags.CapacitySet | AccessFlags.ReservedSet | AccessFlags.ThresholdSet | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.PeakSet | AccessFlags.Bit16 | AccessFlags.Executable | AccessFlags.Hidden | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Archived | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
 		}
 		public void set_Readable(bool value) {
 			if (!Initialized) throw new InvalidOperationException(MessageCatalog.GetString(5112));
@@ -67,7 +67,7 @@ namespace App.Platform
 			}
 			// Every bit except Readable is kept, so clearing it leaves Locked, Writable and the
 			// rest untouched.
-			Flags &= AccessFlags.Bit0 | AccessFlags.Locked | AccessFlags.Bit3 | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.Bit8 | AccessFlags.Bit9 | AccessFlags.Bit10 | AccessFlags.Bit11 | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.Bit15 | AccessFlags.Bit16 | AccessFlags.Executable | AccessFlags.Hidden | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Archived | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
+			Flags &= AccessFlags.CountersActive | AccessFlags.Locked | AccessFlags.Overflow | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.LimitSet | AccessFlags.CapacitySet | AccessFlags.ReservedSet | AccessFlags.ThresholdSet | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.PeakSet | AccessFlags.Bit16 | AccessFlags.Executable | AccessFlags.Hidden | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Archived | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
 		}
 		public bool get_Readable() {
 			EnsureLoaded();
@@ -83,7 +83,7 @@ namespace App.Platform
 			}
 			// Same mask pattern as the other setters, with Writable left out so it alone is
 			// cleared.
-			Flags &= AccessFlags.Bit0 | AccessFlags.Locked | AccessFlags.Readable | AccessFlags.Bit3 | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.Bit8 | AccessFlags.Bit9 | AccessFlags.Bit10 | AccessFlags.Bit11 | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.Bit15 | AccessFlags.Bit16 | AccessFlags.Executable | AccessFlags.Hidden | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Archived | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
+			Flags &= AccessFlags.CountersActive | AccessFlags.Locked | AccessFlags.Readable | AccessFlags.Overflow | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.LimitSet | AccessFlags.CapacitySet | AccessFlags.ReservedSet | AccessFlags.ThresholdSet | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.PeakSet | AccessFlags.Bit16 | AccessFlags.Executable | AccessFlags.Hidden | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Archived | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
 		}
 		public bool get_Writable() {
 			// The result of EnsureLoaded is not used; the flag is read either way.
@@ -96,7 +96,7 @@ namespace App.Platform
 				Flags |= AccessFlags.Executable;
 				return;
 			}
-			Flags &= AccessFlags.Bit0 | AccessFlags.Locked | AccessFlags.Readable | AccessFlags.Bit3 | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.Bit8 | AccessFlags.Bit9 | AccessFlags.Bit10 | AccessFlags.Bit11 | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.Bit15 | AccessFlags.Bit16 | AccessFlags.Hidden | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Archived | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
+			Flags &= AccessFlags.CountersActive | AccessFlags.Locked | AccessFlags.Readable | AccessFlags.Overflow | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.LimitSet | AccessFlags.CapacitySet | AccessFlags.ReservedSet | AccessFlags.ThresholdSet | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.PeakSet | AccessFlags.Bit16 | AccessFlags.Hidden | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Archived | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
 		}
 		public bool get_Executable() {
 			EnsureLoaded();
@@ -108,7 +108,7 @@ namespace App.Platform
 				Flags |= AccessFlags.Hidden;
 				return;
 			}
-			Flags &= AccessFlags.Bit0 | AccessFlags.Locked | AccessFlags.Readable | AccessFlags.Bit3 | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.Bit8 | AccessFlags.Bit9 | AccessFlags.Bit10 | AccessFlags.Bit11 | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.Bit15 | AccessFlags.Bit16 | AccessFlags.Executable | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Archived | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
+			Flags &= AccessFlags.CountersActive | AccessFlags.Locked | AccessFlags.Readable | AccessFlags.Overflow | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.LimitSet | AccessFlags.CapacitySet | AccessFlags.ReservedSet | AccessFlags.ThresholdSet | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.PeakSet | AccessFlags.Bit16 | AccessFlags.Executable | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Archived | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
 		}
 		public bool get_Hidden() {
 			EnsureLoaded();
@@ -120,7 +120,7 @@ namespace App.Platform
 				Flags |= AccessFlags.Archived;
 				return;
 			}
-			Flags &= AccessFlags.Bit0 | AccessFlags.Locked | AccessFlags.Readable | AccessFlags.Bit3 | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.Bit8 | AccessFlags.Bit9 | AccessFlags.Bit10 | AccessFlags.Bit11 | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.Bit15 | AccessFlags.Bit16 | AccessFlags.Executable | AccessFlags.Hidden | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
+			Flags &= AccessFlags.CountersActive | AccessFlags.Locked | AccessFlags.Readable | AccessFlags.Overflow | AccessFlags.Bit4 | AccessFlags.Bit5 | AccessFlags.Bit6 | AccessFlags.Bit7 | AccessFlags.LimitSet | AccessFlags.CapacitySet | AccessFlags.ReservedSet | AccessFlags.ThresholdSet | AccessFlags.Writable | AccessFlags.Bit13 | AccessFlags.Bit14 | AccessFlags.PeakSet | AccessFlags.Bit16 | AccessFlags.Executable | AccessFlags.Hidden | AccessFlags.Bit19 | AccessFlags.Bit20 | AccessFlags.Bit22 | AccessFlags.Bit23 | AccessFlags.Bit24 | AccessFlags.Bit25 | AccessFlags.Bit26 | AccessFlags.Bit27 | AccessFlags.Bit28 | AccessFlags.Bit29 | AccessFlags.Bit30 | AccessFlags.Bit31;
 		}
 		public bool get_Archived() {
 			EnsureLoaded();

@@ -26,22 +26,22 @@ namespace App.Platform
 					// listed flag but PeakSet, so PeakSet is cleared and any other flags stay as
 					// they were. Because a short cannot exceed 32767, this >= test behaves the
 					// same as the == used by the other setters.
-					Flags &= AccessFlags.Flag01		| AccessFlags.Overflow
-													| AccessFlags.Flag02		| AccessFlags.Flag03
-													| AccessFlags.Flag04		| AccessFlags.Flag05
-													| AccessFlags.Flag06		| AccessFlags.Flag07
+					Flags &= AccessFlags.CountersActive		| AccessFlags.Overflow
+													| AccessFlags.Locked		| AccessFlags.Readable
+													| AccessFlags.Bit4		| AccessFlags.Bit5
+													| AccessFlags.Bit6		| AccessFlags.Bit7
 													| AccessFlags.LimitSet		| AccessFlags.CapacitySet
 													| AccessFlags.ReservedSet		| AccessFlags.ThresholdSet
-													| AccessFlags.Flag08		| AccessFlags.Flag09
-													| AccessFlags.Flag10		| AccessFlags.Flag11
-													| AccessFlags.Flag12		| AccessFlags.Flag13
-													| AccessFlags.Flag14		| AccessFlags.Flag15
-													| AccessFlags.Flag16		| AccessFlags.Flag17
-													| AccessFlags.Flag18		| AccessFlags.Flag19
-													| AccessFlags.Flag20		| AccessFlags.Flag21
-													| AccessFlags.Flag22		| AccessFlags.Flag23
-													| AccessFlags.Flag24		| AccessFlags.Flag25
-													| AccessFlags.Flag26;
+													| AccessFlags.Writable		| AccessFlags.Bit13
+													| AccessFlags.Bit14		| AccessFlags.Bit16
+													| AccessFlags.Executable		| AccessFlags.Hidden
+													| AccessFlags.Bit19		| AccessFlags.Bit20
+													| AccessFlags.Archived		| AccessFlags.Bit22
+													| AccessFlags.Bit23		| AccessFlags.Bit24
+													| AccessFlags.Bit25		| AccessFlags.Bit26
+													| AccessFlags.Bit27		| AccessFlags.Bit28
+													| AccessFlags.Bit29		| AccessFlags.Bit30
+													| AccessFlags.Bit31;
 				} else {
 					// Any value below 32767 counts as a set peak, including zero and negative
 					// values.
@@ -123,22 +123,22 @@ namespace App.Platform
 				if (LimitValue == short.MaxValue) {
 					// 32767 means no limit. The mask leaves out only LimitSet, so assigning it
 					// clears that flag and keeps the rest.
-					Flags &= AccessFlags.Flag01		| AccessFlags.Overflow
-													| AccessFlags.Flag02		| AccessFlags.Flag03
-													| AccessFlags.Flag04		| AccessFlags.Flag05
-													| AccessFlags.Flag06		| AccessFlags.Flag07
+					Flags &= AccessFlags.CountersActive		| AccessFlags.Overflow
+													| AccessFlags.Locked		| AccessFlags.Readable
+													| AccessFlags.Bit4		| AccessFlags.Bit5
+													| AccessFlags.Bit6		| AccessFlags.Bit7
 													| AccessFlags.CapacitySet		| AccessFlags.ReservedSet
-													| AccessFlags.ThresholdSet		| AccessFlags.Flag08
-													| AccessFlags.Flag09		| AccessFlags.Flag10
-													| AccessFlags.PeakSet		| AccessFlags.Flag11
-													| AccessFlags.Flag12		| AccessFlags.Flag13
-													| AccessFlags.Flag14		| AccessFlags.Flag15
-													| AccessFlags.Flag16		| AccessFlags.Flag17
-													| AccessFlags.Flag18		| AccessFlags.Flag19
-													| AccessFlags.Flag20		| AccessFlags.Flag21
-													| AccessFlags.Flag22		| AccessFlags.Flag23
-													| AccessFlags.Flag24		| AccessFlags.Flag25
-													| AccessFlags.Flag26;
+													| AccessFlags.ThresholdSet		| AccessFlags.Writable
+													| AccessFlags.Bit13		| AccessFlags.Bit14
+													| AccessFlags.PeakSet		| AccessFlags.Bit16
+													| AccessFlags.Executable		| AccessFlags.Hidden
+													| AccessFlags.Bit19		| AccessFlags.Bit20
+													| AccessFlags.Archived		| AccessFlags.Bit22
+													| AccessFlags.Bit23		| AccessFlags.Bit24
+													| AccessFlags.Bit25		| AccessFlags.Bit26
+													| AccessFlags.Bit27		| AccessFlags.Bit28
+													| AccessFlags.Bit29		| AccessFlags.Bit30
+													| AccessFlags.Bit31;
 				} else {
 					Flags |= AccessFlags.LimitSet;
 				}
@@ -171,22 +171,22 @@ namespace App.Platform
 				if (CapacityValue == short.MaxValue) {
 					// 32767 means no capacity bound. Only CapacitySet is left out of the mask, so
 					// only that flag is cleared.
-					Flags &= AccessFlags.Flag01		| AccessFlags.Overflow
-													| AccessFlags.Flag02		| AccessFlags.Flag03
-													| AccessFlags.Flag04		| AccessFlags.Flag05
-													| AccessFlags.Flag06		| AccessFlags.Flag07
+					Flags &= AccessFlags.CountersActive		| AccessFlags.Overflow
+													| AccessFlags.Locked		| AccessFlags.Readable
+													| AccessFlags.Bit4		| AccessFlags.Bit5
+													| AccessFlags.Bit6		| AccessFlags.Bit7
 													| AccessFlags.LimitSet		| AccessFlags.ReservedSet
-													| AccessFlags.ThresholdSet		| AccessFlags.Flag08
-													| AccessFlags.Flag09		| AccessFlags.Flag10
-													| AccessFlags.PeakSet		| AccessFlags.Flag11
-													| AccessFlags.Flag12		| AccessFlags.Flag13
-													| AccessFlags.Flag14		| AccessFlags.Flag15
-													| AccessFlags.Flag16		| AccessFlags.Flag17
-													| AccessFlags.Flag18		| AccessFlags.Flag19
-													| AccessFlags.Flag20		| AccessFlags.Flag21
-													| AccessFlags.Flag22		| AccessFlags.Flag23
-													| AccessFlags.Flag24		| AccessFlags.Flag25
-													| AccessFlags.Flag26;
+													| AccessFlags.ThresholdSet		| AccessFlags.Writable
+													| AccessFlags.Bit13		| AccessFlags.Bit14
+													| AccessFlags.PeakSet		| AccessFlags.Bit16
+													| AccessFlags.Executable		| AccessFlags.Hidden
+													| AccessFlags.Bit19		| AccessFlags.Bit20
+													| AccessFlags.Archived		| AccessFlags.Bit22
+													| AccessFlags.Bit23		| AccessFlags.Bit24
+													| AccessFlags.Bit25		| AccessFlags.Bit26
+													| AccessFlags.Bit27		| AccessFlags.Bit28
+													| AccessFlags.Bit29		| AccessFlags.Bit30
+													| AccessFlags.Bit31;
 				} else {
 					Flags |= AccessFlags.CapacitySet;
 				}
@@ -254,22 +254,22 @@ namespace App.Platform
 				ReservedValue = value;
 				if (ReservedValue == short.MaxValue) {
 					// 32767 clears ReservedSet alone. Every other flag survives the mask.
-					Flags &= AccessFlags.Flag01		| AccessFlags.Overflow
-													| AccessFlags.Flag02		| AccessFlags.Flag03
-													| AccessFlags.Flag04		| AccessFlags.Flag05
-													| AccessFlags.Flag06		| AccessFlags.Flag07
+					Flags &= AccessFlags.CountersActive		| AccessFlags.Overflow
+													| AccessFlags.Locked		| AccessFlags.Readable
+													| AccessFlags.Bit4		| AccessFlags.Bit5
+													| AccessFlags.Bit6		| AccessFlags.Bit7
 													| AccessFlags.LimitSet		| AccessFlags.CapacitySet
-													| AccessFlags.ThresholdSet		| AccessFlags.Flag08
-													| AccessFlags.Flag09		| AccessFlags.Flag10
-													| AccessFlags.PeakSet		| AccessFlags.Flag11
-													| AccessFlags.Flag12		| AccessFlags.Flag13
-													| AccessFlags.Flag14		| AccessFlags.Flag15
-													| AccessFlags.Flag16		| AccessFlags.Flag17
-													| AccessFlags.Flag18		| AccessFlags.Flag19
-													| AccessFlags.Flag20		| AccessFlags.Flag21
-													| AccessFlags.Flag22		| AccessFlags.Flag23
-													| AccessFlags.Flag24		| AccessFlags.Flag25
-													| AccessFlags.Flag26;
+													| AccessFlags.ThresholdSet		| AccessFlags.Writable
+													| AccessFlags.Bit13		| AccessFlags.Bit14
+													| AccessFlags.PeakSet		| AccessFlags.Bit16
+													| AccessFlags.Executable		| AccessFlags.Hidden
+													| AccessFlags.Bit19		| AccessFlags.Bit20
+													| AccessFlags.Archived		| AccessFlags.Bit22
+													| AccessFlags.Bit23		| AccessFlags.Bit24
+													| AccessFlags.Bit25		| AccessFlags.Bit26
+													| AccessFlags.Bit27		| AccessFlags.Bit28
+													| AccessFlags.Bit29		| AccessFlags.Bit30
+													| AccessFlags.Bit31;
 				} else {
 					Flags |= AccessFlags.ReservedSet;
 				}
@@ -336,22 +336,22 @@ namespace App.Platform
 				ThresholdValue = value;
 				if (ThresholdValue == short.MaxValue) {
 					// 32767 clears ThresholdSet alone. Every other flag survives the mask.
-					Flags &= AccessFlags.Flag01		| AccessFlags.Overflow
-													| AccessFlags.Flag02		| AccessFlags.Flag03
-													| AccessFlags.Flag04		| AccessFlags.Flag05
-													| AccessFlags.Flag06		| AccessFlags.Flag07
+					Flags &= AccessFlags.CountersActive		| AccessFlags.Overflow
+													| AccessFlags.Locked		| AccessFlags.Readable
+													| AccessFlags.Bit4		| AccessFlags.Bit5
+													| AccessFlags.Bit6		| AccessFlags.Bit7
 													| AccessFlags.LimitSet		| AccessFlags.CapacitySet
 													| AccessFlags.ReservedSet
-													| AccessFlags.Flag08		| AccessFlags.Flag09
-													| AccessFlags.Flag10		| AccessFlags.PeakSet
-													| AccessFlags.Flag11		| AccessFlags.Flag12
-													| AccessFlags.Flag13		| AccessFlags.Flag14
-													| AccessFlags.Flag15		| AccessFlags.Flag16
-													| AccessFlags.Flag17		| AccessFlags.Flag18
-													| AccessFlags.Flag19		| AccessFlags.Flag20
-													| AccessFlags.Flag21		| AccessFlags.Flag22
-													| AccessFlags.Flag23		| AccessFlags.Flag24
-													| AccessFlags.Flag25		| AccessFlags.Flag26;
+													| AccessFlags.Writable		| AccessFlags.Bit13
+													| AccessFlags.Bit14		| AccessFlags.PeakSet
+													| AccessFlags.Bit16		| AccessFlags.Executable
+													| AccessFlags.Hidden		| AccessFlags.Bit19
+													| AccessFlags.Bit20		| AccessFlags.Archived
+													| AccessFlags.Bit22		| AccessFlags.Bit23
+													| AccessFlags.Bit24		| AccessFlags.Bit25
+													| AccessFlags.Bit26		| AccessFlags.Bit27
+													| AccessFlags.Bit28		| AccessFlags.Bit29
+													| AccessFlags.Bit30		| AccessFlags.Bit31;
 				} else {
 					Flags |= AccessFlags.ThresholdSet;
 				}
