@@ -30,7 +30,7 @@ namespace App.Platform
 		/// that has been torn down is never loaded again.
 		/// </summary>
 		internal bool EnsureLoaded() {
-			if (State == OptionFlags.Bit0) return false;
+			if (State == OptionFlags.Disposed) return false;
 			if (!Initialized) {
 				Counters = new QuotaCounters();
 				Flags |= AccessFlags.CountersActive;
@@ -42,7 +42,7 @@ namespace App.Platform
 			return Counters;
 		}
 		private void CheckState() {
-			ObjectDisposedException.ThrowIf(State == OptionFlags.Bit0, this);
+			ObjectDisposedException.ThrowIf(State == OptionFlags.Disposed, this);
 		}
 
 		/// <summary>
@@ -141,7 +141,7 @@ namespace App.Platform
 		}
 
 		/// <summary>
-		/// Teardown runs only on an explicit Dispose, and only when State is not OptionFlags.Bit0.
+		/// Teardown runs only on an explicit Dispose, and only when State is not OptionFlags.Disposed.
 		/// The order is lock, handles, entries, cache, unload, then buffers.
 		/// </summary>
 		protected void Dispose(bool disposing) {
@@ -149,7 +149,7 @@ namespace App.Platform
 			// failing step skips the ones after it.
 			try {
 				if (disposing) {
-					if (State != OptionFlags.Bit0) {
+					if (State != OptionFlags.Disposed) {
 						ReleaseLock(true);
 						ReleaseHandles();
 						ClearEntries();
@@ -183,7 +183,7 @@ namespace App.Platform
 		}
 		private void Unload(bool permanent) {
 			Initialized = false;
-			if (permanent) State = OptionFlags.Bit0;
+			if (permanent) State = OptionFlags.Disposed;
 		}
 		private void ReleaseBuffers() {
 			Signature = null;
